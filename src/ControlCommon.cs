@@ -70,10 +70,15 @@ namespace Main
         {
             try
             {
+                PelraRelMainDataContext dc = new PelraRelMainDataContext();
+                dc.Users.InsertOnSubmit(user);
+                dc.SubmitChanges();
+                dc.Dispose();
                 return 1;
             }
             catch (Exception ex)
             {
+                CreateLog(ex.ToString());
                 return -1;
             }
         }

@@ -61,7 +61,7 @@ namespace Main
                 {
                     common.CreateLog("Starting saving of an Invoice on SQL Azure");
 
-                    TechnoStoreMainDataContext dataContext = new TechnoStoreMainDataContext();
+                    PelraRelMainDataContext dataContext = new PelraRelMainDataContext();
                     Invoice invoice = new Invoice();
                     invoice.customerno = customerid;
                     invoice.productno = productid;
@@ -97,7 +97,7 @@ namespace Main
             /// </summary>
             public List<Invoice> ViewInvoice(string companyLogin)
             {
-                TechnoStoreMainDataContext dataContext = new TechnoStoreMainDataContext();
+                PelraRelMainDataContext dataContext = new PelraRelMainDataContext();
                 var query = from u in dataContext.Customers
                             from o in u.Invoices
                             where u.ID == o.customerno && u.CompanyLogin == o.Company && o.Company == companyLogin

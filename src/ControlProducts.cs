@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CloudComputing;
 using System.Data.SqlClient;
 
 namespace Main
@@ -85,7 +84,7 @@ namespace Main
                 {
                     common.CreateLog("Starting saving of New Product on SQL Azure for: " + name);
 
-                    CloudComputing.PelraRelMainDataContext dc = new CloudComputing.PelraRelMainDataContext();
+                    PelraRelMainDataContext dc = new PelraRelMainDataContext();
                     Product newProduct = new Product();
                     newProduct.name = name;
                     newProduct.type = type;
@@ -111,13 +110,13 @@ namespace Main
             /// <returns>List of products</returns>
             public List<Product> ViewProduct(string companyLogin)
             {
-                CloudComputing.PelraRelMainDataContext dc = new CloudComputing.PelraRelMainDataContext();
+                PelraRelMainDataContext dc = new PelraRelMainDataContext();
                 return dc.Products.OrderBy(p => p.type).ThenBy(p => p.name).Where(p => p.name != string.Empty && p.Company.Equals(companyLogin)).ToList();
             }
             public Dictionary<int, string> ViewProductAsDict(string companyLogin)
             {
                 Dictionary<int, string> dict = new Dictionary<int, string>();
-                CloudComputing.PelraRelMainDataContext db = new CloudComputing.PelraRelMainDataContext();
+                PelraRelMainDataContext db = new PelraRelMainDataContext();
 
                 var query = from p in db.Products
                             where p.Company.Equals(companyLogin)

@@ -48,7 +48,7 @@ namespace Main
                           where u.WL_ID != string.Empty && u.Company == Session["Company"].ToString()
                           orderby u.WL_ID
                           select u;
-
+            txtExistingLiveID.Text = string.Empty;
             foreach (WindowsLiveID wi in liveIds)
             {
                 if (wi == null)

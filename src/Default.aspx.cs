@@ -45,7 +45,7 @@ namespace Main
             req.QueryString.Add("api_id", "YOUR_SMS_API_ID");
             req.QueryString.Add("to", Phone);
             req.QueryString.Add("text", Message);
-            string baseurl = "http://api.clickatell.com/http/sendmsg";
+            string baseurl = System.Configuration.ConfigurationManager.AppSettings["SmsGatewayUrl"];
             System.IO.Stream stream = req.OpenRead(baseurl);
             System.IO.StreamReader sr = new System.IO.StreamReader(stream);
             string result = sr.ReadToEnd();
