@@ -6,7 +6,8 @@ root=$(cd "$(dirname "$0")" && pwd)
 site=$root/src
 port=${PORT:-8080}
 run=$(mktemp -d)
-trap 'kill $(jobs -p) 2>/dev/null; rm -rf "$run"' EXIT
+pids=()
+trap 'kill "${pids[@]}" 2>/dev/null; rm -rf "$run"' EXIT
 trap 'exit 130' INT TERM
 
 dotnet build "$site/Main.csproj" -nologo -v quiet
@@ -14,7 +15,9 @@ dotnet build "$site/Main.csproj" -nologo -v quiet
 
 sms_port=$(sed -n 's#.*"SmsGatewayUrl" value="http://127.0.0.1:\([0-9]*\)/.*#\1#p' "$site/Web.config")
 python3 "$root/stubs/SmsGateway/sms_gateway.py" "$sms_port" "$root/stubs/SmsGateway/messages.txt" &
+pids+=($!)
 fastcgi-mono-server4 /applications=/:"$site"/ /socket=tcp:127.0.0.1:$((port + 1)) &
+pids+=($!)
 
 mkdir -p "$run/tmp"
 cat > "$run/nginx.conf" <<CONF
@@ -39,5 +42,6 @@ http {
 }
 CONF
 nginx -p "$run" -c "$run/nginx.conf" -g 'daemon off;' &
+pids+=($!)
 echo "Serving http://127.0.0.1:$port/"
 wait

@@ -104,23 +104,32 @@ namespace Main
 
             public void SendMail()
             {
-                // Configure the ExchangeService object with credentials and Autodiscover to find the EWS URL.
-                ExchangeService service = new ExchangeService(ExchangeVersion.Exchange2010_SP1);
-                service.Credentials = new WebCredentials(getInfoAddress(_companyName), getInfoPassword(_companyName)); //account credentials
+                // This runs on a thread of its own, where an exception would end the whole site:
+                // a missing info account or a failed send is written to the server's error output.
+                try
+                {
+                    // Configure the ExchangeService object with credentials and Autodiscover to find the EWS URL.
+                    ExchangeService service = new ExchangeService(ExchangeVersion.Exchange2010_SP1);
+                    service.Credentials = new WebCredentials(getInfoAddress(_companyName), getInfoPassword(_companyName)); //account credentials
 
-                //Get autodiscover URL.
-                service.AutodiscoverUrl(getInfoAddress(_companyName), RedirectionUrlValidationCallback);
+                    //Get autodiscover URL.
+                    service.AutodiscoverUrl(getInfoAddress(_companyName), RedirectionUrlValidationCallback);
 
-                // Create an e-mail message
-                EmailMessage message = new EmailMessage(service);
-                message.Subject = _subject; // subject of the e-mail
-                message.Body = _body; // body of the message          
+                    // Create an e-mail message
+                    EmailMessage message = new EmailMessage(service);
+                    message.Subject = _subject; // subject of the e-mail
+                    message.Body = _body; // body of the message          
 
-                // Add the recipient of the e-mail
-                message.ToRecipients.Add(_address);
+                    // Add the recipient of the e-mail
+                    message.ToRecipients.Add(_address);
 
-                //Send an e-mail message and also save a copy
-                message.SendAndSaveCopy();
+                    //Send an e-mail message and also save a copy
+                    message.SendAndSaveCopy();
+                }
+                catch (Exception ex)
+                {
+                    Console.Error.WriteLine(ex);
+                }
             }
         }
     }
