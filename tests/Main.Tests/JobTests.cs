@@ -62,7 +62,7 @@ namespace Main.Tests
         {
             for (int i = 0; i < 100; i++, Thread.Sleep(100))
             {
-                string mail = Directory.GetFiles(Path.Combine(Site.AppData, "Mail")).Select(File.ReadAllText).FirstOrDefault(m => m.Contains("To: " + to));
+                string mail = Directory.CreateDirectory(Path.Combine(Site.AppData, "Mail")).GetFiles().Select(f => File.ReadAllText(f.FullName)).FirstOrDefault(m => m.Contains("To: " + to));
                 if (mail != null)
                     return mail;
             }
