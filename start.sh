@@ -32,6 +32,8 @@ http {
         listen 127.0.0.1:$port;
         root $site;
         location = / { rewrite ^ /Default.aspx last; }
+        # As IIS does, the site's data and assemblies are not served.
+        location ~* ^/(app_data|bin|obj)/ { return 404; }
         location / {
             fastcgi_pass 127.0.0.1:$((port + 1));
             include /etc/nginx/fastcgi_params;

@@ -81,7 +81,7 @@ namespace Main.Tests
             }
             Assert.Contains("already been registered", SignUp().Text);
             Assert.Contains("Please give all the required information!", new Browser().Open("Signup.aspx").Click("btnRegister", "txtName=Ann").Text);
-            Assert.DoesNotContain("btnBack", new Browser().Open("Signup.aspx").Click("btnReset", "txtName=Ann").Page);
+            Assert.DoesNotContain("value=\"Ann\"", new Browser().Open("Signup.aspx").Click("btnReset", "txtName=Ann").Page);
             Assert.Equal("/Login.aspx", b.Click("btnBack").Location.AbsolutePath);
         }
 
