@@ -187,13 +187,13 @@ namespace Main.Tests
             Browser b = SignUpAndLogIn();
             foreach (string name in new[] { "Carl", "Dora" })
                 b.Open("NewCustomer.aspx").Click("btnCreate", "txtName=" + name, "txtSurname=" + name + "son", "txtEmail=" + name + "@x.example",
-                    "txtPhone=555", "txtAddress=Main St", "txtCompany=" + name + "Co");
-            string found = b.Open("SearchCustomers.aspx").Click("btnSearch", "txtSearch=DoraCo").Text;
-            Assert.Contains("Dora Dorason, dora@x.example - 555 - Main St - DoraCo", found);
-            Assert.DoesNotContain("Carl", found);
+                    "txtPhone=555", "txtAddress=Main St", "txtCompany=" + name + company);
+            string found = b.Open("SearchCustomers.aspx").Click("btnSearch", "txtSearch=Dora" + company).Text;
+            Assert.Contains("Dora Dorason, dora@x.example - 555 - Main St - Dora" + company, found);
+            Assert.DoesNotContain("Carl" + company, found);
             string all = b.Click("btnSearch", "txtSearch=").Text;
-            Assert.Contains("Carl Carlson", all);
-            Assert.Contains("Dora Dorason", all);
+            Assert.Contains("Carl" + company, all);
+            Assert.Contains("Dora" + company, all);
             Assert.Contains("No customer found!", b.Click("btnSearch", "txtSearch=" + Guid.NewGuid()).Text);
         }
 
