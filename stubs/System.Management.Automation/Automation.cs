@@ -12,18 +12,16 @@ using System.Text.RegularExpressions;
 
 namespace System.Management.Automation
 {
-    public enum ErrorCategory { NotSpecified, ObjectNotFound, ResourceExists, ResourceUnavailable, AuthenticationError, InvalidOperation }
+    public enum ErrorCategory { ObjectNotFound, ResourceExists, ResourceUnavailable, AuthenticationError, InvalidOperation }
 
     public sealed class PSCredential
     {
         public PSCredential(string userName, SecureString password)
         {
             UserName = userName;
-            Password = password;
         }
 
         public string UserName { get; private set; }
-        public SecureString Password { get; private set; }
     }
 
     public sealed class PSPropertyInfo
