@@ -27,43 +27,50 @@ namespace Main
             return HttpContext.Current.Server.MapPath("~/" + path);
         }
 
+        private static readonly object logLock = new object();
+
         public string CreateLog(string message)
         {
-            string filePath = HttpContext.Current.Server.MapPath("~/logs.xml");
-            XmlDocument doc = new XmlDocument();
-            XmlElement root = null; //root element
-            try
+            // Requests log at the same time: one at a time loads, adds to and saves the file,
+            // so none reads it half written and saves a new file over the earlier entries.
+            lock (logLock)
             {
-                doc.Load(filePath);
-                root = doc.DocumentElement;
+                string filePath = HttpContext.Current.Server.MapPath("~/logs.xml");
+                XmlDocument doc = new XmlDocument();
+                XmlElement root = null; //root element
+                try
+                {
+                    doc.Load(filePath);
+                    root = doc.DocumentElement;
+                }
+                catch (Exception ex)
+                {
+                    doc = new XmlDocument();
+                    XmlDeclaration xmldecl;
+                    xmldecl = doc.CreateXmlDeclaration("1.0", null, null);
+                    doc.AppendChild(xmldecl);
+
+                    //create a new element with root element tag
+                    root = doc.CreateElement("logs");
+                    doc.AppendChild(root); //add the root element to document
+                }
+
+                XmlElement elem = doc.CreateElement("log"); //create log element
+                root.AppendChild(elem);
+
+                //append dateTime element to log element
+                XmlElement child = doc.CreateElement("dateTime");
+                child.InnerText = DateTime.Now.ToString();
+                elem.AppendChild(child);
+
+                //append message element to log element
+                XmlElement child1 = doc.CreateElement("message");
+                child1.InnerText = message; //log message
+                elem.AppendChild(child1);
+
+                doc.Save(filePath);
+                return filePath;
             }
-            catch (Exception ex)
-            {
-                doc = new XmlDocument();
-                XmlDeclaration xmldecl;
-                xmldecl = doc.CreateXmlDeclaration("1.0", null, null);
-                doc.AppendChild(xmldecl);
-
-                //create a new element with root element tag
-                root = doc.CreateElement("logs");
-                doc.AppendChild(root); //add the root element to document
-            }
-
-            XmlElement elem = doc.CreateElement("log"); //create log element
-            root.AppendChild(elem);
-
-            //append dateTime element to log element
-            XmlElement child = doc.CreateElement("dateTime");
-            child.InnerText = DateTime.Now.ToString();
-            elem.AppendChild(child);
-
-            //append message element to log element
-            XmlElement child1 = doc.CreateElement("message");
-            child1.InnerText = message; //log message
-            elem.AppendChild(child1);
-
-            doc.Save(filePath);
-            return filePath;
         }
 
         public int CreateSqlRecord(User user)

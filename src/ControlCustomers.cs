@@ -37,7 +37,7 @@ namespace Main
                 catch (Exception ex)
                 {
                     common.CreateLog(ex.ToString());
-                    return ex.ToString();
+                    return ex.Message;
                 }
             }
 

@@ -108,7 +108,7 @@ namespace Main
                     else
                     {
                         dataContext = new PelraRelMainDataContext();
-                        dataContext.VerifiedDomains.DeleteAllOnSubmit(dataContext.VerifiedDomains.Where(u => u.DomainName != string.Empty && u.Company == companyName));
+                        dataContext.VerifiedDomains.DeleteAllOnSubmit(dataContext.VerifiedDomains.Where(u => u.ID == newVerifiedDomain.ID));
                         dataContext.SubmitChanges();
                         dataContext.Dispose();
 
@@ -241,7 +241,13 @@ namespace Main
                         return psOutput;
                     }
                     else
+                    {
+                        pipeline.Dispose();
+                        runspace.Close();
+                        runspace.Dispose();
+                        dataContext.Dispose();
                         return "false";
+                    }
                 }
 
                 catch (Exception ex)

@@ -88,7 +88,7 @@ namespace Main
                 {
                     // The failure is logged and also returned to the caller as its message.
                     common.CreateLog(ex.ToString());
-                    return ex.ToString();
+                    return ex.Message;
                 }
             }
             /// <summary>

@@ -52,6 +52,8 @@ namespace Main
                 else
                     txtExistingDomain.Text += item.DomainName + " ; ";
             }
+            if (txtExistingDomain.Text == string.Empty)
+                txtExistingDomain.Text = "No existing domains";
 
         }
         #endregion

@@ -61,6 +61,11 @@ namespace Main
                 txtExistingLiveID.Text += wi.WL_ID + " ; ";
                 btnDelete.Visible = true;
             }
+            if (txtExistingLiveID.Text == string.Empty)
+            {
+                txtExistingLiveID.Text = "No existing Live IDs";
+                btnDelete.Visible = false;
+            }
         }
 
         protected void btnCreate_Click(object sender, EventArgs e)

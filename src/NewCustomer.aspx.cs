@@ -43,7 +43,7 @@ namespace Main
             }
             catch (Exception ex)
             {
-                lblError.Text = ex.ToString();
+                lblError.Text = ex.Message;
             }
         }
 

@@ -74,7 +74,7 @@ namespace Main
             catch (Exception ex)
             {
                 lblError.Visible = true;
-                lblError.Text = ex.ToString();
+                lblError.Text = ex.Message;
             }
         }
 
@@ -108,6 +108,7 @@ namespace Main
                             
                             ListItem item = new ListItem();
                             item.Text = x.name + " " + x.surname + ", " + x.email + " - " + x.phone + " - " + x.address + " - " + x.company;
+                            item.Value = x.ID.ToString();
                             listResult.Items.Add(item);
                         }
                         else if (x.ID != y && listResult.Items.Count < 0)
@@ -139,6 +140,7 @@ namespace Main
             {
                 item = new ListItem();
                 item.Text = x.name + " " + x.surname + ", " + x.email + " - " + x.phone + " - " + x.address +" - "+x.company;
+                item.Value = x.ID.ToString();
                 listResult.Items.Add(item);
             }
             tblResult.Visible = true;
@@ -162,10 +164,9 @@ namespace Main
                     lblInvoiceError.Text = string.Empty;
                     PelraRelMainDataContext db = new PelraRelMainDataContext();
 
-                    string selectedCustName = listResult.SelectedItem.ToString().Substring(0, listResult.SelectedItem.ToString().IndexOf(' '));
-                    string selectedCustSurname = listResult.SelectedItem.ToString().Substring(listResult.SelectedItem.ToString().IndexOf(' ') + 1, listResult.SelectedItem.ToString().IndexOf(',') - listResult.SelectedItem.ToString().IndexOf(' ') - 1);
+                    int selectedCustID = Convert.ToInt32(listResult.SelectedValue);
 
-                    IQueryable<int> selectedCustomer = from u in db.Customers where u.name == selectedCustName && u.surname == selectedCustSurname select u.ID;
+                    IQueryable<int> selectedCustomer = from u in db.Customers where u.ID == selectedCustID select u.ID;
 
 
                     if (!ListMatchingInvoices(selectedCustomer.SingleOrDefault()))
@@ -187,7 +188,7 @@ namespace Main
             }
             catch(Exception ex){
                 lblError.Visible = true;
-                lblError.Text = ex.ToString();
+                lblError.Text = ex.Message;
             }
         }
 
@@ -227,11 +228,11 @@ namespace Main
             {
                 PelraRelMainDataContext db = new PelraRelMainDataContext();
 
-                string selectedCustName = listResult.SelectedItem.ToString().Substring(0, listResult.SelectedItem.ToString().IndexOf(' '));
-                string selectedCustSurname = listResult.SelectedItem.ToString().Substring(listResult.SelectedItem.ToString().IndexOf(' ') + 1, listResult.SelectedItem.ToString().IndexOf(',') - listResult.SelectedItem.ToString().IndexOf(' ') - 1);
+                int selectedCustID = Convert.ToInt32(listResult.SelectedValue);
+                int selectedProductID = Convert.ToInt32(ddlProduct.SelectedValue);
 
-                IQueryable<int> selectedCustomer = from u in db.Customers where u.name == selectedCustName && u.surname == selectedCustSurname  select u.ID;
-                IQueryable<int> selectedProduct = from o in db.Products where o.name == ddlProduct.SelectedItem.ToString() select o.ID;
+                IQueryable<int> selectedCustomer = from u in db.Customers where u.ID == selectedCustID  select u.ID;
+                IQueryable<int> selectedProduct = from o in db.Products where o.ID == selectedProductID select o.ID;
 
 
                 
@@ -252,7 +253,7 @@ namespace Main
             }
             catch(Exception ex){
                 lblInvoiceError.Visible = true;
-                lblInvoiceError.Text = ex.ToString();
+                lblInvoiceError.Text = ex.Message;
             }
 
 }

@@ -70,7 +70,7 @@ namespace Main
                     listUsers.Items.Add(item);
                 }
             }
-            return true;
+            return listUsers.Items.Count > 0;
         }
     }
 }

@@ -52,10 +52,10 @@ namespace Main.Tests
         {
             Browser b = SignUpAndLogIn();
             b.Open("NewProduct.aspx").Click("btnCreate", "txtName=Widget" + company, "txtType=Tool", "txtPrice=40");
-            b.Open("NewCustomer.aspx").Click("btnCreate", "txtName=Carl", "txtSurname=" + company, "txtEmail=carl@x.example",
+            b.Open("NewCustomer.aspx").Click("btnCreate", "txtName=Carl Ed", "txtSurname=" + company, "txtEmail=carl@x.example",
                 "txtPhone=555", "txtAddress=Main St", "txtCompany=XCo");
             b.Open("SearchCustomers.aspx").Click("btnSearch", "txtSearch=" + company);
-            return b.Click("btnShow", "listResult=" + b.Option("Carl " + company));
+            return b.Click("btnShow", "listResult=" + b.Option("Carl Ed " + company));
         }
 
         private static string Mail(string to)
@@ -125,8 +125,10 @@ namespace Main.Tests
         public void CreateNewUserMailsAPasswordThatLogsTheUserIn()
         {
             Browser admin = SignUpAndLogIn();
-            AddUser("PELRAREL", "INFO", "info@" + Domain, "x", false);
             AddDomain(admin);
+            Assert.Contains("New user has been successfully created!", admin.Open("CreateNewUser.aspx").Click("btnCreate", "ddlDomain=" + Domain, "txtName=Eve", "txtSurname=Ray", "txtPersonalEmail=eve@x.example").Text);
+            Thread.Sleep(1000); // Eve's mail fails meanwhile: the company has no info account yet.
+            AddUser("PELRAREL", "INFO", "info@" + Domain, "x", false);
             Browser b = admin.Open("CreateNewUser.aspx").Click("btnCreate", "ddlDomain=" + Domain, "txtName=Bob", "txtSurname=Ray", "txtPersonalEmail=bob@" + company + ".home");
             Assert.Contains("New user has been successfully created!", b.Text);
             string mail = Mail("bob@" + company.ToLower() + ".home");
@@ -146,6 +148,7 @@ namespace Main.Tests
             string label = Regex.Match(b.Text, "MS=(ms\\d{8}) ").Groups[1].Value;
             Assert.NotEqual("", label);
             Assert.Contains(Domain + " ; ", b.Page);
+            Assert.Contains(Domain + " ; ", b.Click("btnCreate", "txtDomainName=" + Domain).Page);
             using (PelraRelMainDataContext dc = new PelraRelMainDataContext())
                 Assert.Equal(label, dc.VerifiedDomains.Single(d => d.Company == company).DNSSRV);
         }
@@ -208,10 +211,20 @@ namespace Main.Tests
         [Fact]
         public void SaveCreatesAnInvoiceTotallingAmountTimesPrice()
         {
+            using (PelraRelMainDataContext dc = new PelraRelMainDataContext())
+            {
+                dc.Customers.InsertOnSubmit(new Customer { name = "Carl Ed", surname = company, CompanyLogin = "Other" + company });
+                dc.Products.InsertOnSubmit(new Product { name = "Widget" + company, price = 10, Company = "Other" + company });
+                dc.SubmitChanges();
+            }
             Browser b = ShowCustomer();
-            b.Click("btnSave", "listResult=" + b.Option("Carl " + company), "ddlProduct=" + b.Option("Widget" + company), "txtAmonut=3");
+            Assert.Contains("No invoice found!", b.Text);
+            b.Click("btnSave", "listResult=" + b.Option("Carl Ed " + company), "ddlProduct=" + b.Option("Widget" + company), "txtAmonut=3");
             Assert.Contains("New invoice has been successfully created!", b.Text);
             Assert.Contains("Product: Widget" + company + " -Price: $40 -Amount: 3 -Total Price: $120", b.Text);
+            string error = b.Click("btnSave", "listResult=" + b.Option("Carl Ed " + company), "ddlProduct=" + b.Option("Widget" + company), "txtAmonut=three").Text;
+            Assert.Contains("Input string was not in a correct format.", error);
+            Assert.DoesNotContain("FormatException", error);
         }
 
         [Fact]
@@ -227,7 +240,7 @@ namespace Main.Tests
         public void ViewInvoiceListsTheCompanysInvoices()
         {
             Browser b = ShowCustomer();
-            b.Click("btnSave", "listResult=" + b.Option("Carl " + company), "ddlProduct=" + b.Option("Widget" + company), "txtAmonut=2");
+            b.Click("btnSave", "listResult=" + b.Option("Carl Ed " + company), "ddlProduct=" + b.Option("Widget" + company), "txtAmonut=2");
             Invoice invoice = Assert.Single(new ControlInvoices.Control().ViewInvoice(company));
             Assert.Equal(new[] { 2, 80 }, new[] { invoice.amount, invoice.totalprice });
         }
@@ -254,9 +267,13 @@ namespace Main.Tests
         public void ControlClassesLogToLogsXml()
         {
             SignUp();
+            // Sign-ups at the same time each add their lines and erase none.
+            System.Threading.Tasks.Parallel.For(0, 10, i => new Browser().Open("Signup.aspx").Click("btnRegister", "txtName=Ann", "txtSurname=Lee",
+                "txtCompany=" + company, "txtEmail=" + i + Email, "txtPassword=Secret1"));
             string log = File.ReadAllText(Path.Combine(Site.Root, "src", "logs.xml"));
             Assert.Contains("<message>Starting saving of a New User on SQL Azure for: " + Email + "</message>", log);
-            Assert.Contains("<message>Stopping Successful saving of a New User on SQL Azure for: " + Email + "</message>", log);
+            for (int i = 0; i < 10; i++)
+                Assert.Contains("<message>Stopping Successful saving of a New User on SQL Azure for: " + i + Email + "</message>", log);
         }
     }
 }
