@@ -43,8 +43,8 @@ namespace Main
 
         private void ListExistingLiveIDs()
         {
-            PelraRelMainDataContext TSMDC = new PelraRelMainDataContext();
-            var liveIds = from u in TSMDC.WindowsLiveIDs
+            PelraRelMainDataContext dc = new PelraRelMainDataContext();
+            var liveIds = from u in dc.WindowsLiveIDs
                           where u.WL_ID != string.Empty && u.Company == Session["Company"].ToString()
                           orderby u.WL_ID
                           select u;

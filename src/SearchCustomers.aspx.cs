@@ -84,8 +84,8 @@ namespace Main
 
             PelraRelMainDataContext db = new PelraRelMainDataContext();
 
-            IQueryable<int> test = from u in db.Customers where (u.name.Contains(searchValue) == true || u.surname.Contains(searchValue) == true || u.email.Contains(searchValue) == true ||u.company.Contains(searchValue) == true) select u.ID;
-            int[] testArray = test.ToArray();
+            IQueryable<int> matchingCustIDs = from u in db.Customers where (u.name.Contains(searchValue) == true || u.surname.Contains(searchValue) == true || u.email.Contains(searchValue) == true ||u.company.Contains(searchValue) == true) select u.ID;
+            int[] matchingCustIDArray = matchingCustIDs.ToArray();
 
 
             if (list.Count == 0)
@@ -94,7 +94,7 @@ namespace Main
             }
 
 
-            else if (testArray.Length == 0)
+            else if (matchingCustIDArray.Length == 0)
             {
                 return false;
             }
@@ -102,7 +102,7 @@ namespace Main
             {
                 foreach (Customer x in list)
                 {
-                    foreach (int y in testArray)
+                    foreach (int y in matchingCustIDArray)
                     { 
                         if (x.ID == y) { 
                             
