@@ -303,11 +303,9 @@ namespace Main
         public string ConvertToEnglish(string text)
         {
             string convertedText = string.Empty;
-            char tmpText;
             foreach (char x in text)
             {
-                tmpText = x;
-                switch (tmpText)
+                switch (x)
                 {
                     case ('ı'):
                         convertedText = convertedText + "i";
@@ -346,7 +344,7 @@ namespace Main
                         convertedText = convertedText + "C";
                         continue;
                     default:
-                        convertedText = convertedText + tmpText;
+                        convertedText = convertedText + x;
                         continue;
                 }
             }

@@ -213,7 +213,7 @@ namespace Main
                                 // Get-MsolDomainVerificationDns. Only the verification record's
                                 // Label property is collected; other objects add nothing.
                                 if (info.Name == "Label")
-                                    returnString.AppendLine((info.Value).ToString());
+                                    returnString.AppendLine(info.Value.ToString());
                             }
                         }
 

@@ -32,7 +32,7 @@ namespace Main
                         ListExistingLiveIDs();
                     }
                 }
-                else if (Session["LIMITEDUSER"] == (object)"true")
+                else if (Session["LIMITEDUSER"] == "true")
                 {
                     Response.Redirect("Default.aspx");
                 }

@@ -35,7 +35,7 @@ namespace Main
                         ListExistingDomains(cdc.ViewDomainName(Session["Company"].ToString()));
                     }
                 }
-                else if (Session["LIMITEDUSER"] == (object)"true")
+                else if (Session["LIMITEDUSER"] == "true")
                 {
                     Response.Redirect("Default.aspx");
                 }

@@ -236,7 +236,7 @@ namespace Main
 
 
                 
-                string result = inv.CreateInvoice(Convert.ToInt32(selectedCustomer.SingleOrDefault()), Convert.ToInt32(selectedProduct.SingleOrDefault()), Convert.ToInt32(txtAmonut.Text), Session["Company"].ToString());
+                string result = inv.CreateInvoice(selectedCustomer.SingleOrDefault(), selectedProduct.SingleOrDefault(), Convert.ToInt32(txtAmonut.Text), Session["Company"].ToString());
                 if (result == string.Empty)
                 {
                     lblInvoiceError.Visible = true;
