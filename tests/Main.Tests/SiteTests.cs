@@ -7,8 +7,8 @@ using Xunit;
 
 namespace Main.Tests
 {
-    /// <summary>The jobs of the site, each with a company of its own.</summary>
-    public class JobTests : IClassFixture<Site>
+    /// <summary>What the site does, each test with a company of its own.</summary>
+    public class SiteTests : IClassFixture<Site>
     {
         private readonly string company = "Co" + Guid.NewGuid().ToString("N").Substring(0, 10);
         private string Email { get { return "ann@" + company.ToLower() + ".example"; } }
